@@ -57,9 +57,14 @@ namespace Tests
         }
 
         [Fact]
-        public void PluginWithoutHostStaysDisabled()
+        public void PluginWithoutHostOrItsSettingsStaysDisabled()
         {
             AuctionPlugin.AuctionPlugin plugin = new AuctionPlugin.AuctionPlugin();
+            plugin.Initialize();
+            Assert.False(plugin.IsEnable);
+
+            plugin = new AuctionPlugin.AuctionPlugin();
+            plugin.Host = new PluginHost(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TradeClient.xml"));
             plugin.Initialize();
             Assert.False(plugin.IsEnable);
         }

@@ -146,7 +146,7 @@ namespace AuctionPlugin
 
 
             XmlDocument xmlDocPluginInfo =null ;
-            if (myHost != null && myHost.HtConfigInfo!=null)
+            if (myHost != null && myHost.HtConfigInfo!=null && myHost.HtConfigInfo[myName]!=null)
             {
                 PluginConfigInfo pcinfo = (PluginConfigInfo)myHost.HtConfigInfo[myName];
                 xmlDocPluginInfo = pcinfo.XmlDoc;
