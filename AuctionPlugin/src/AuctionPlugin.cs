@@ -164,35 +164,35 @@ namespace AuctionPlugin
             string strCommunicationUrl=string.Empty ;
 
             //读取插件信息文件
-            XmlElement xmeTorPluginInfo = (XmlElement)xmlDocPluginInfo.SelectSingleNode("ConfigInfo");
-            if (xmeTorPluginInfo.SelectSingleNode("Enable") != null)
+            XmlElement xmePluginInfo = (XmlElement)xmlDocPluginInfo.SelectSingleNode("ConfigInfo");
+            if (xmePluginInfo.SelectSingleNode("Enable") != null)
             {
-                isEnable = xmeTorPluginInfo.SelectSingleNode("Enable").InnerText.Trim();
+                isEnable = xmePluginInfo.SelectSingleNode("Enable").InnerText.Trim();
             }
-            if (xmeTorPluginInfo.SelectSingleNode("Text") != null)
+            if (xmePluginInfo.SelectSingleNode("Text") != null)
             {
-                strText = xmeTorPluginInfo.SelectSingleNode("Text").InnerText.Trim();
+                strText = xmePluginInfo.SelectSingleNode("Text").InnerText.Trim();
             }
-            if (xmeTorPluginInfo.SelectSingleNode("Http") != null)
+            if (xmePluginInfo.SelectSingleNode("Http") != null)
             {
-                strHttp = xmeTorPluginInfo.SelectSingleNode("Http").InnerText.Trim();
+                strHttp = xmePluginInfo.SelectSingleNode("Http").InnerText.Trim();
             }
-            if (xmeTorPluginInfo.SelectSingleNode("CommunicationUrl") != null)
+            if (xmePluginInfo.SelectSingleNode("CommunicationUrl") != null)
             { 
-                strCommunicationUrl = xmeTorPluginInfo.SelectSingleNode("CommunicationUrl").InnerText.Trim();
+                strCommunicationUrl = xmePluginInfo.SelectSingleNode("CommunicationUrl").InnerText.Trim();
             }
-            if(xmeTorPluginInfo.SelectSingleNode("CurTelecomServer") != null)
+            if(xmePluginInfo.SelectSingleNode("CurTelecomServer") != null)
             { 
-                strCurTelecomServer = xmeTorPluginInfo.SelectSingleNode("CurTelecomServer").InnerText.Trim();
+                strCurTelecomServer = xmePluginInfo.SelectSingleNode("CurTelecomServer").InnerText.Trim();
             }
-            if(xmeTorPluginInfo.SelectSingleNode("CurNetcomServer") != null)
+            if(xmePluginInfo.SelectSingleNode("CurNetcomServer") != null)
             { 
-                strCurNetcomServer = xmeTorPluginInfo.SelectSingleNode("CurNetcomServer").InnerText.Trim();
+                strCurNetcomServer = xmePluginInfo.SelectSingleNode("CurNetcomServer").InnerText.Trim();
             }
 
-            if (xmeTorPluginInfo.SelectSingleNode("DisplayTypes") != null)
+            if (xmePluginInfo.SelectSingleNode("DisplayTypes") != null)
             {
-                myDisplayType = (DisplayTypes)int.Parse(xmeTorPluginInfo.SelectSingleNode("DisplayTypes").InnerText.Trim());
+                myDisplayType = (DisplayTypes)int.Parse(xmePluginInfo.SelectSingleNode("DisplayTypes").InnerText.Trim());
             }
             myIsEnable = Tools.StrToBool(isEnable);
             myText		= strText;
@@ -208,12 +208,12 @@ namespace AuctionPlugin
             if (curServer == 0)
             { 
                 curPluginsServer = Tools.StrToInt(strCurTelecomServer);
-                xmeCurAllServer = xmeTorPluginInfo.SelectSingleNode("AllTelecomServer");
+                xmeCurAllServer = xmePluginInfo.SelectSingleNode("AllTelecomServer");
             }
             else
             { 
                 curPluginsServer = Tools.StrToInt(strCurNetcomServer);
-                xmeCurAllServer = xmeTorPluginInfo.SelectSingleNode("AllNetcomServer");
+                xmeCurAllServer = xmePluginInfo.SelectSingleNode("AllNetcomServer");
             }
 
             if (curPluginsServer == -1)
